@@ -56,8 +56,9 @@ public class GameManager : MonoBehaviour
 
 	private void Update()
 	{
-		// Player controls are re-enabled on every unpaused frame, so a DisablePlayerControls call
-		// from elsewhere lasts only until the next frame.
+		// Player controls are re-enabled on every unpaused frame while the player lives, so a
+		// DisablePlayerControls call from elsewhere lasts only until the next frame; after
+		// GameOver they stay disabled.
 		if (instance.isPaused)
 		{
 			instance.DisablePlayerControls();
@@ -65,7 +66,8 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 
-		instance.EnablePlayerControls();
+		if (!instance.playerIsDead)
+		{ instance.EnablePlayerControls(); }
 	}
 
 
