@@ -199,6 +199,7 @@ public class EnemyAI : MonoBehaviour
 			if (C_LostInterest != null)
 			{
 				StopCoroutine(C_LostInterest);
+				C_LostInterest = null;
 			}
 			isAlerted = true;
 			GoToPlayer();
@@ -501,7 +502,7 @@ public class EnemyAI : MonoBehaviour
 		if (C_LostInterest != null)
 		{ StopCoroutine(C_LostInterest); }
 
-		StartCoroutine(I_LoseInterest());
+		C_LostInterest = StartCoroutine(I_LoseInterest());
 	}
 
 
@@ -566,6 +567,7 @@ public class EnemyAI : MonoBehaviour
 	private IEnumerator I_LoseInterest(float pauseDuration = 3.0f)
 	{
 		yield return new WaitForSeconds(pauseDuration);
+		C_LostInterest = null;
 
 		ResumePreviousActivity();
 		isAlerted = false;
