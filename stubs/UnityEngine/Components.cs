@@ -134,7 +134,6 @@ namespace UnityEngine.AI
 		internal void Move(float dt)
 		{
 			Vector3 way = destination - transform.position;
-			velocity = isStopped ? Vector3.zero : way.normalized * speed;
 			if (isStopped || way.magnitude == 0)
 			{ return; }
 			transform.position += way.normalized * Math.Min(speed * dt, way.magnitude);

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			Time.time += dt;
-			Time.deltaTime = dt;
 			Time.frameCount++;
 			List<MonoBehaviour> waking = unwoken.Where(b => b.gameObject.active).ToList();
 			unwoken.RemoveAll(waking.Contains);

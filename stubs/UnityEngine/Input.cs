@@ -29,26 +29,15 @@ namespace UnityEngine
 		static CursorLockMode lockMode;
 		static bool shown = true;
 
-		public static CursorLockMode lockState
-		{
-			get => lockMode;
-			set
-			{
-				if (lockMode != value)
-				{ Host.Print("Cursor.lockState = " + value); }
-				lockMode = value;
-			}
-		}
+		public static CursorLockMode lockState { get => lockMode; set => Change(ref lockMode, value, "lockState"); }
 
-		public static bool visible
+		public static bool visible { get => shown; set => Change(ref shown, value, "visible"); }
+
+		static void Change<T>(ref T field, T value, string name)
 		{
-			get => shown;
-			set
-			{
-				if (shown != value)
-				{ Host.Print("Cursor.visible = " + value); }
-				shown = value;
-			}
+			if (!field.Equals(value))
+			{ Host.Print($"Cursor.{name} = {value}"); }
+			field = value;
 		}
 	}
 

@@ -197,7 +197,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time;
-		public static float deltaTime;
 		public static int frameCount;
 	}
 }
