@@ -62,7 +62,7 @@ public class GameTests
 		Assert.False(prompt.isPlaying);
 		Assert.Equal(CursorLockMode.None, Cursor.lockState);
 		Assert.True(Cursor.visible);
-		Assert.Equal(Vector3.forward.z, Find("Player").forward.z);
+		Assert.Equal(1, Find("Player").forward.z);
 
 		Run("wait 10", "press Escape", "wait 0.1");
 
@@ -119,7 +119,7 @@ public class GameTests
 
 		Run("mouse 90 0", "wait 1");
 		Assert.True(GameManager.instance.playerControlIsDisabled);
-		Assert.Equal(Vector3.forward.z, Find("Player").forward.z);
+		Assert.Equal(1, Find("Player").forward.z);
 	}
 
 	[Fact]

@@ -135,8 +135,6 @@ namespace UnityEngine
 
 		public Vector3 forward => rotation * Vector3.forward;
 
-		public int childCount => children.Count;
-
 		public Transform GetChild(int index) => children[index];
 
 		public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
