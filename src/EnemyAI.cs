@@ -294,7 +294,7 @@ public class EnemyAI : MonoBehaviour
 			if (C_TakeBreakOnArrival != null)
 			{ StopCoroutine(C_TakeBreakOnArrival); }
 
-			C_TakeBreakOnArrival = StartCoroutine(I_C_TakeBreakOnArrival());
+			C_TakeBreakOnArrival = StartCoroutine(I_TakeBreakOnArrival());
 		}
 		else
 		{
@@ -520,7 +520,7 @@ public class EnemyAI : MonoBehaviour
 
 
 
-	private IEnumerator I_C_TakeBreakOnArrival()
+	private IEnumerator I_TakeBreakOnArrival()
 	{
 		yield return new WaitUntil(() => IsAtDestination());
 
