@@ -334,8 +334,7 @@ public class EnemyAI : MonoBehaviour
 
 	protected void GoToPlayer()
 	{
-		Vector3 playerLocation = GameManager.PlayerPosition;
-		ChangeTarget(playerLocation);
+		ChangeTarget(GameManager.PlayerPosition);
 		Move(false, fullStopAtDestination: true);
 
 		// Cancels an ongoing return so chasing the player takes priority over it.
@@ -352,9 +351,7 @@ public class EnemyAI : MonoBehaviour
 	{
 		// previousLocation is only written on arrival, so this goes to the last place reached, or
 		// the origin if none was reached yet.
-		Vector3 destination = previousLocation;
-
-		GoToPoint(destination, takeBreak);
+		GoToPoint(previousLocation, takeBreak);
 	}
 
 
@@ -594,7 +591,7 @@ public class EnemyAI : MonoBehaviour
 
 	[ContextMenu("Toggle Debug Mode")]
 	private void ToggleDebugMode()
-	{ debugMode = debugMode ? false : true; }
+	{ debugMode = !debugMode; }
 
 
 
@@ -622,13 +619,13 @@ public class EnemyAI : MonoBehaviour
 	{
 		// p4 and p5 are drawn at half the angle. Because the cone test uses angleDeg as a
 		// half-angle, the true edges are p2 and p3.
-		float halfFov = (angleDeg / 2.0f);
+		float halfFov = angleDeg / 2.0f;
 		Vector3 sideLine = eyes.forward * rangeOfVision;
-		Vector3 p1 = Quaternion.AngleAxis(0, Vector3.up) * sideLine + eyes.transform.position;
-		Vector3 p2 = Quaternion.AngleAxis(angleDeg, Vector3.up) * sideLine + eyes.transform.position;
-		Vector3 p3 = Quaternion.AngleAxis(-angleDeg, Vector3.up) * sideLine + eyes.transform.position;
-		Vector3 p4 = Quaternion.AngleAxis(halfFov, Vector3.up) * sideLine + eyes.transform.position;
-		Vector3 p5 = Quaternion.AngleAxis(-halfFov, Vector3.up) * sideLine + eyes.transform.position;
+		Vector3 p1 = Quaternion.AngleAxis(0, Vector3.up) * sideLine + eyes.position;
+		Vector3 p2 = Quaternion.AngleAxis(angleDeg, Vector3.up) * sideLine + eyes.position;
+		Vector3 p3 = Quaternion.AngleAxis(-angleDeg, Vector3.up) * sideLine + eyes.position;
+		Vector3 p4 = Quaternion.AngleAxis(halfFov, Vector3.up) * sideLine + eyes.position;
+		Vector3 p5 = Quaternion.AngleAxis(-halfFov, Vector3.up) * sideLine + eyes.position;
 
 		p1.y = eyes.position.y;
 		p2.y = eyes.position.y;

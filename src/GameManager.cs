@@ -143,12 +143,12 @@ public class GameManager : MonoBehaviour
 	/// Requires Awake to have found an object tagged "Player" before this is read.
 	/// </summary>
 	public static Vector3 PlayerPosition
-	{ get { return (GetPlayerTransform()).position; } }
+	{ get { return GetPlayerTransform().position; } }
 	public static Transform GetPlayerTransform()
-	{ return (instance.player).transform; }
+	{ return instance.player.transform; }
 
 	public static GameObject GetPlayerCamera()
-	{ return (instance.playerCamera).gameObject; }
+	{ return instance.playerCamera.gameObject; }
 
 	public static void SetCurrentCamera(Camera cam)
 	{
